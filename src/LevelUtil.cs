@@ -6,12 +6,12 @@ namespace com.pelnedor.util
     class LevelUtil
     { 
         /// <summary>
-        /// Climbs while exp exceeds the threshold; getLevel(0, 250): 250&gt;0, 250&gt;200, not
-        /// &gt;600, returns 1. Exactly 200 returns 0.
+        /// Climbs while exp reaches the threshold; getLevel(0, 250): 250&gt;=0, 250&gt;=200, not
+        /// &gt;=600, returns 1. Exactly 200 returns 1.
         /// </summary>
         public static int getLevel(int level,int exp)
         {
-            if(exp > level * (level+1) * 100)
+            if(exp >= level * (level+1) * 100)
             { 
                 level ++;
                 return getLevel(level,exp);

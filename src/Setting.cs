@@ -37,7 +37,7 @@ namespace com.pelnedor.util
 
         /// <summary>
         /// Start of the current run interval; saveSetting adds (now - startRunTime) to
-        /// howmanyTimeRunToday.
+        /// howmanyTimeRunToday and moves it to now.
         /// </summary>
         public int startRunTime = 0;
 
@@ -236,8 +236,10 @@ namespace com.pelnedor.util
             try 
             { 
                 // The elapsed time since startRunTime is added before lastStatTime and
-                // howmanyTimeRunToday are written to the ini store.
+                // howmanyTimeRunToday are written to the ini store, and the timer restarts so a
+                // later save adds only the time since this one.
                 this.howmanyTimeRunToday = this.howmanyTimeRunToday + (DateUtil.getCurTime() - this.startRunTime);
+                this.startRunTime = DateUtil.getCurTime();
                 // 序列化好友信息
                 try
                 { 
@@ -439,8 +441,7 @@ namespace com.pelnedor.util
                 }
                 catch{}
 
-                // The assignments run in order, and the first failing Int32.Parse leaves that
-                // value and every later one in this block at their defaults.
+                // A missing or unparsable number keeps its default; the values after it still load.
                 try
                 {
                     this.needLowLevelFight = QQIniProperties.getValue(this.qq,"setup","needLowLevelFight")!="0"; 
@@ -449,12 +450,12 @@ namespace com.pelnedor.util
                     this.needLowSpeedFight = QQIniProperties.getValue(this.qq,"setup","needLowSpeedFight")!="0"; 
                     this.needLowShengLv = QQIniProperties.getValue(this.qq,"setup","needLowShengLv")!="0"; 
 
-                    this.lowLevelFight = Int32.Parse(QQIniProperties.getValue(this.qq,"setup","lowLevelFight")); 
-                    this.lowStrengthFight = Int32.Parse(QQIniProperties.getValue(this.qq,"setup","lowStrengthFight"));
-                    this.lowMinJieFight = Int32.Parse(QQIniProperties.getValue(this.qq,"setup","lowMinJieFight"));
-                    this.lowSpeedFight = Int32.Parse(QQIniProperties.getValue(this.qq,"setup","lowSpeedFight"));
-                    this.lowShengLv = Int32.Parse(QQIniProperties.getValue(this.qq,"setup","lowShengLv"));
-                    this.howmanyMaxRefreshFight = Int32.Parse(QQIniProperties.getValue(this.qq,"setup","howmanyMaxRefreshFight"));
+                    this.lowLevelFight = parseInt(QQIniProperties.getValue(this.qq,"setup","lowLevelFight"),this.lowLevelFight); 
+                    this.lowStrengthFight = parseInt(QQIniProperties.getValue(this.qq,"setup","lowStrengthFight"),this.lowStrengthFight);
+                    this.lowMinJieFight = parseInt(QQIniProperties.getValue(this.qq,"setup","lowMinJieFight"),this.lowMinJieFight);
+                    this.lowSpeedFight = parseInt(QQIniProperties.getValue(this.qq,"setup","lowSpeedFight"),this.lowSpeedFight);
+                    this.lowShengLv = parseInt(QQIniProperties.getValue(this.qq,"setup","lowShengLv"),this.lowShengLv);
+                    this.howmanyMaxRefreshFight = parseInt(QQIniProperties.getValue(this.qq,"setup","howmanyMaxRefreshFight"),this.howmanyMaxRefreshFight);
                     // autoFight is true only for an exact "1", so a missing value gives false,
                     // unlike autoSteal and autoClaim below.
                     this.autoFight = QQIniProperties.getValue(this.qq,"setup","autoFight")=="1";
@@ -464,7 +465,7 @@ namespace com.pelnedor.util
                 catch {} 
                 try
                 { 
-                    this.autoDoTaskBianHao = Int32.Parse(QQIniProperties.getValue(this.qq,"setup","autoDoTaskBianHao")); 
+                    this.autoDoTaskBianHao = parseInt(QQIniProperties.getValue(this.qq,"setup","autoDoTaskBianHao"),this.autoDoTaskBianHao); 
                     this.needAutoDoTask = QQIniProperties.getValue(this.qq,"setup","needAutoDoTask")=="1";
                 }
                 catch {} 
@@ -498,6 +499,12 @@ namespace com.pelnedor.util
                 // fields keep their defaults.
                 log.Error(e.Message + e.StackTrace);
             } 
+        }
+
+        private static int parseInt(string value,int defaultValue)
+        {
+            int result;
+            return Int32.TryParse(value,out result)?result:defaultValue;
         }
     }
 }

@@ -9,7 +9,7 @@ namespace com.pelnedor.tests
         public void levelFiguresFollowTheThresholds()
         {
             Assert.Equal(1, LevelUtil.getLevel(0, 250));
-            Assert.Equal(0, LevelUtil.getLevel(0, 200));
+            Assert.Equal(1, LevelUtil.getLevel(0, 200));
             Assert.Equal(0, LevelUtil.getLevel(0, 0));
             Assert.Equal(2, LevelUtil.getLevel(0, 700));
             Assert.Equal(100, LevelUtil.getMyExp(2, 700));

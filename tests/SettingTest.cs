@@ -66,6 +66,8 @@ namespace com.pelnedor.tests
             setting.allGuanZhu.Add("g");
             ArrayList friends = new ArrayList { "111", "222" };
             Global.allQQFriendInfo["900002"] = friends;
+            setting.startRunTime = DateUtil.getCurTime() - 100;
+            setting.saveSetting();
             setting.saveSetting();
 
             Assert.Contains("lowLevelFight = 9", File.ReadAllText("./900002/900002.ini"));
@@ -81,6 +83,7 @@ namespace com.pelnedor.tests
             Assert.Equal(5, loaded.autoDoTaskBianHao);
             Assert.Equal(7, loaded.stealJYToday);
             Assert.Equal(8, loaded.stealRYToday);
+            Assert.InRange(loaded.howmanyTimeRunToday, 100, 102);
             Assert.Equal(setting.lastStatTime, loaded.lastStatTime);
             Assert.Equal(new ArrayList { "m" }, loaded.allMTD);
             Assert.Equal(new ArrayList { "b" }, loaded.allBMD);
@@ -113,8 +116,8 @@ namespace com.pelnedor.tests
             Setting loaded = new Setting("900004", Setting.USER_LEVEL_FREE_USER);
             Assert.False(loaded.needLowLevelFight);
             Assert.Equal(3, loaded.lowLevelFight);
-            Assert.Equal(1, loaded.lowStrengthFight);
-            Assert.True(loaded.autoSteal);
+            Assert.Equal(5, loaded.lowStrengthFight);
+            Assert.False(loaded.autoSteal);
             Assert.Equal(4, loaded.autoDoTaskBianHao);
             Assert.Equal(6, loaded.stealJYToday);
             Assert.Empty(loaded.allMTD);
