@@ -32,29 +32,25 @@ namespace com.pelnedor.util
         /// </summary>
         public static int getMaxExp(int level)
         { 
-            int curLevel = level * (level+1) * 100;
+            int curLevelExp = level * (level+1) * 100;
 
             level ++;
 
-            int nextLevel = level * (level+1) * 100;
+            int nextLevelExp = level * (level+1) * 100;
 
-            return nextLevel - curLevel; 
+            return nextLevelExp - curLevelExp; 
         } 
 
         public static int getMinExpByLevel(int level)
         {
-            int curLevel = level * (level+1) * 100;
-
-            return curLevel; 
+            return level * (level+1) * 100; 
         } 
 
         public static int getMaxExpByLevel(int level)
         {
             level ++;
 
-            int nextLevel = level * (level+1) * 100;
-
-            return nextLevel; 
+            return level * (level+1) * 100; 
         } 
     }
 }
