@@ -248,11 +248,11 @@ namespace com.pelnedor.util
                         Directory.CreateDirectory("./" + this.qq);
                     }
                     // FileMode.Create replaces any earlier file completely.
-                    using (FileStream fs_MTD = new FileStream("./" + this.qq + "/allFriend.data", FileMode.Create))
+                    using (FileStream fs_Friend = new FileStream("./" + this.qq + "/allFriend.data", FileMode.Create))
                     {
                         BinaryFormatter formatter = new BinaryFormatter();
-                        formatter.Serialize(fs_MTD, QQ农牧神偷.Global.allQQFriendInfo[this.qq]);
-                        fs_MTD.Close(); 
+                        formatter.Serialize(fs_Friend, QQ农牧神偷.Global.allQQFriendInfo[this.qq]);
+                        fs_Friend.Close(); 
                     } 
                 } 
                 catch(Exception e) 
@@ -423,7 +423,7 @@ namespace com.pelnedor.util
                 // 这一项要放在前面加载
                 try
                 { 
-                    // Read early, before the other options, as the existing note asks.
+                    // Read early, before the other options.
                     this.lastStatTime = Int32.Parse(QQIniProperties.getValue(this.qq,"setup","lastStatTime")); 
                 }
                 catch{}
